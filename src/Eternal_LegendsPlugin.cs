@@ -93,9 +93,9 @@ namespace Eternal_Legends
             // normal config binding, not through this callback.
             ConfigVersionManager.Initialize(
                 modName: ModName,
-                currentVersion: ModVersion,
-                config: Config,
-                onResetAction: ApplyAllConfigValuesAfterReset
+                modVersion: ModVersion,
+                mainConfig: Config,
+                onResetApplied: ApplyAllConfigValuesAfterReset
             );
 
             // These effect prefabs are registered standalone because no Item or BuildPiece owns
