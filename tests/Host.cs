@@ -46,6 +46,17 @@ namespace Eternal_Legends.Tests
             return host.Quit();
         }
 
+        /// <summary>
+        /// Starts the game, answers the popup with No and waits at the idle start screen.
+        /// </summary>
+        public Host StartToIdle()
+        {
+            Host host = new(Folder);
+            host.Input("n");
+            host.WaitFor("No popup is shown");
+            return host;
+        }
+
         public void Dispose() => Directory.Delete(Folder, true);
     }
 

@@ -112,9 +112,7 @@ namespace Eternal_Legends.Tests
         public void EditsAreReloadedLiveAndABadValueIsReported()
         {
             using Game game = new();
-            using Host host = new(game.Folder);
-            host.Input("n");
-            host.WaitFor("No popup is shown");
+            using Host host = game.StartToIdle();
 
             game.Edit(game.Config, File.ReadAllText(game.Config).Replace("Lock Configuration = On", "Lock Configuration = Off"));
             host.WaitFor("ReadConfigValues called");
@@ -130,9 +128,7 @@ namespace Eternal_Legends.Tests
         public void QuittingWritesADeletedConfigAgain()
         {
             using Game game = new();
-            using Host host = new(game.Folder);
-            host.Input("n");
-            host.WaitFor("No popup is shown");
+            using Host host = game.StartToIdle();
 
             File.Delete(game.Config);
             host.Quit();
