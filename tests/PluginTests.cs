@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -116,6 +117,8 @@ namespace Eternal_Legends.Tests
 
             game.Edit(game.Config, File.ReadAllText(game.Config).Replace("Lock Configuration = On", "Lock Configuration = Off"));
             host.WaitFor("ReadConfigValues called");
+            // The log line comes just before the reload: give the reload time to read the file.
+            Thread.Sleep(1000);
             game.Edit(game.Config, File.ReadAllText(game.Config).Replace("Lock Configuration = Off", "Lock Configuration = Maybe"));
             host.WaitFor("There was an issue loading your Solrirex.Eternal_Legends.cfg");
             host.Quit();
