@@ -6,17 +6,15 @@ namespace ServerSync
 {
     public class ConfigSync
     {
-        public readonly string Name;
         public string DisplayName;
         public string CurrentVersion;
         public string MinimumRequiredVersion;
 
         public ConfigSync(string name)
         {
-            Name = name;
         }
 
-        public SyncedConfigEntry<T> AddConfigEntry<T>(ConfigEntry<T> configEntry) => new(configEntry);
+        public SyncedConfigEntry<T> AddConfigEntry<T>(ConfigEntry<T> configEntry) => new();
 
         public void AddLockingConfigEntry<T>(ConfigEntry<T> lockingConfig)
         {
@@ -25,12 +23,6 @@ namespace ServerSync
 
     public class SyncedConfigEntry<T>
     {
-        public readonly ConfigEntry<T> SourceConfig;
         public bool SynchronizedConfig = true;
-
-        public SyncedConfigEntry(ConfigEntry<T> sourceConfig)
-        {
-            SourceConfig = sourceConfig;
-        }
     }
 }
