@@ -591,9 +591,9 @@ namespace Eternal_Legends
             }
             catch (Exception ex)
             {
-        // A failed delete is only logged as a warning. Run never throws, so startup continues.
-        Eternal_LegendsPlugin.Eternal_LegendsLogger.LogWarning(
-            $"[DeleteFolder] Failed to delete old folder: {FolderToDelete}\n{ex}");
+                // A failed delete is only logged as a warning. Run never throws, so startup continues.
+                Eternal_LegendsPlugin.Eternal_LegendsLogger.LogWarning(
+                    $"[DeleteFolder] Failed to delete old folder: {FolderToDelete}\n{ex}");
             }
         }
 
